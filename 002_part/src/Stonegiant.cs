@@ -84,7 +84,7 @@ public class Stonegiant : MonoBehaviour {
 			state = State.Spitting;
 			agent.Stop ();
 		}
-		else if (enemy_script.state == Enemy.State.Normal || going_to_spit)
+		else if (enemy_script.state == Enemy.State.Patrolling || going_to_spit)
 		{
 			state = State.Wayfind;
 			agent.Resume();
