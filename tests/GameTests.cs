@@ -105,7 +105,7 @@ public class GameTests : SceneTest
         Engine.Step(49);
         Assert.Equal((WrapMode.Loop, 3f), (animation["Default Take"].wrapMode, animation["Default Take"].speed));
         Assert.False(animation.IsPlaying("Default Take"));
-        Engine.Step(202);
+        Engine.Step(211);
         Assert.True(animation.IsPlaying("Default Take"));
     }
 }

@@ -38,7 +38,7 @@ public class PlayerTests : SceneTest
         Engine.Step(45);
         Assert.Equal(60, player.health);
         Engine.Step(10);
-        Assert.InRange(player.health, 61, 70);
+        Assert.Equal(64, player.health);
         Engine.Step(100);
         Assert.Equal(100, player.health);
 

@@ -68,8 +68,10 @@ public class SkahionhatiTests : SceneTest
         Assert.True(body.audio.isPlaying && lacrosseScript.animation.IsPlaying("shoot"));
 
         body.SendMessage("shoot_arrow");
-        Engine.Step(30);
+        Engine.Step();
         var arrow = Tracker.all.Single();
+        Assert.Equal(1.5f + 25 * 0.02f, arrow.transform.position.z, 2);
+        Engine.Step(30);
         Assert.Equal(target.transform, arrow.transform.parent);
         Assert.Equal(1, hits.arrows);
         Assert.True(arrow.audio.isPlaying);
