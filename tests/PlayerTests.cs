@@ -113,11 +113,10 @@ public class PlayerTests : SceneTest
         Assert.True(Screen.showCursor && camera.audio.clip == flying.final_line);
     }
 
-    [Fact]
-    public void DogLeadsThePlayerAlongItsWaypointsAndSits()
+    GameObject Dog()
     {
         var dog = Obj();
-        var animation = dog.AddComponent<Animation>();
+        dog.AddComponent<Animation>();
         var script = dog.AddComponent<Dog>();
         script.waypoints = new[] { Obj(), Obj(5, 0, 0), Obj(10, 0, 0) }.Select(w => w.transform).ToArray();
         script.player = body.transform;
@@ -125,6 +124,14 @@ public class PlayerTests : SceneTest
         script.stand = Clip("stand");
         script.sit = Clip("sit");
         script.run = Clip("run");
+        return dog;
+    }
+
+    [Fact]
+    public void DogLeadsThePlayerAlongItsWaypointsAndSits()
+    {
+        var dog = Dog();
+        var animation = dog.GetComponent<Animation>();
         body.transform.position = new Vector3(-5, 0, 0);
         Engine.Step(10);
         Assert.True(dog.transform.position == Vector3.zero);
@@ -141,15 +148,8 @@ public class PlayerTests : SceneTest
     [Fact]
     public void DogWaitsWhenThePlayerFallsBehind()
     {
-        var dog = Obj();
-        var animation = dog.AddComponent<Animation>();
-        var script = dog.AddComponent<Dog>();
-        script.waypoints = new[] { Obj(), Obj(5, 0, 0), Obj(10, 0, 0) }.Select(w => w.transform).ToArray();
-        script.player = body.transform;
-        script.wait_proximity = 3;
-        script.stand = Clip("stand");
-        script.sit = Clip("sit");
-        script.run = Clip("run");
+        var dog = Dog();
+        var animation = dog.GetComponent<Animation>();
         body.transform.position = new Vector3(-1, 0, 0);
         Engine.Step(100);
         Assert.True(animation.IsPlaying("stand"));

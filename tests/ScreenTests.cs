@@ -72,14 +72,20 @@ public class ScreenTests : SceneTest
         Assert.Equal("level1", Application.loadedLevelName);
     }
 
-    [Fact]
-    public void FadeTakesAlphaFromStartToEnd()
+    static GUITexture Fading(float alpha)
     {
         var go = Obj();
         var texture = go.AddComponent<GUITexture>();
-        texture.color = new Color(1, 0, 0, 1);
+        texture.color = new Color(1, 0, 0, alpha);
         var screen = go.AddComponent<DeathScreen>();
         screen.StartCoroutine(screen.Fade(1, 0, 1, go));
+        return texture;
+    }
+
+    [Fact]
+    public void FadeTakesAlphaFromStartToEnd()
+    {
+        var texture = Fading(1);
         Engine.Step(25);
         Assert.InRange(texture.color.a, 0.4f, 0.6f);
         Engine.Step(30);
@@ -89,11 +95,7 @@ public class ScreenTests : SceneTest
     [Fact]
     public void FadeLeavesAnAlphaThatIsNotStart()
     {
-        var go = Obj();
-        var texture = go.AddComponent<GUITexture>();
-        texture.color = new Color(1, 0, 0, 0.5f);
-        var screen = go.AddComponent<DeathScreen>();
-        screen.StartCoroutine(screen.Fade(1, 0, 1, go));
+        var texture = Fading(0.5f);
         Engine.Step(10);
         Assert.Equal(0.5f, texture.color.a);
     }

@@ -37,18 +37,25 @@ public class TomahawkTests : SceneTest
         log = tree.AddComponent<logscript>();
     }
 
+    PickupTomahawk Pickup()
+    {
+        var pickup = Obj(0, 0, 2);
+        pickup.AddComponent<AudioSource>().clip = Sound();
+        var script = pickup.AddComponent<PickupTomahawk>();
+        script.player = player;
+        script.tomahawk = Obj(0, 0, 2);
+        script.text = Obj();
+        return script;
+    }
+
     GameObject Thrown() => Field<GameObject>(controls, "thrown");
 
     [Fact]
     public void PickupEquipsTomahawkAndShowsReticle()
     {
-        var pickup = Obj(0, 0, 2);
-        var sound = pickup.AddComponent<AudioSource>();
-        sound.clip = Sound();
-        var script = pickup.AddComponent<PickupTomahawk>();
-        script.player = player;
-        script.tomahawk = Obj(0, 0, 2);
-        script.text = Obj();
+        var script = Pickup();
+        var pickup = script.gameObject;
+        var sound = pickup.audio;
         Engine.Step();
         Assert.False(reticle.show_reticle || hand.active);
 
@@ -64,13 +71,9 @@ public class TomahawkTests : SceneTest
     [Fact]
     public void PickupWorksOnceAndOnlyForThePlayer()
     {
-        var pickup = Obj(0, 0, 2);
-        var sound = pickup.AddComponent<AudioSource>();
-        sound.clip = Sound();
-        var script = pickup.AddComponent<PickupTomahawk>();
-        script.player = player;
-        script.tomahawk = Obj();
-        script.text = Obj();
+        var script = Pickup();
+        var pickup = script.gameObject;
+        var sound = pickup.audio;
         Engine.Step();
         pickup.SendMessage("OnTriggerEnter", Obj().AddComponent<SphereCollider>());
         Engine.Step();
