@@ -54,13 +54,13 @@ namespace UnityEngine
 
         public void CrossFade(string animation, float fadeLength = 0.3f) => Play(animation);
         public bool IsPlaying(string name) => this[name]?.enabled == true;
-        public void Rewind(string name) { if (this[name] != null) this[name].time = 0; }
+        public void Rewind(string name) { if (this[name] is AnimationState s) s.time = 0; }
 
         public void Stop(string name)
         {
-            if (this[name] == null) return;
-            this[name].enabled = false;
-            this[name].time = 0;
+            if (!(this[name] is AnimationState s)) return;
+            s.enabled = false;
+            s.time = 0;
         }
 
         internal override void Tick(float dt)

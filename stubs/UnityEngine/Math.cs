@@ -95,9 +95,9 @@ namespace UnityEngine
         {
             float d = from.x * to.x + from.y * to.y + from.z * to.z + from.w * to.w, sign = d < 0 ? -1 : 1;
             d = Math.Min(Math.Abs(d), 1);
-            float angle = (float)Math.Acos(d) * 2 * Mathf.Rad2Deg;
+            float theta = (float)Math.Acos(d), angle = theta * 2 * Mathf.Rad2Deg;
             if (angle <= maxDegreesDelta || d > 0.99999f) return to;
-            float theta = (float)Math.Acos(d), t = maxDegreesDelta / angle;
+            float t = maxDegreesDelta / angle;
             float a = (float)(Math.Sin((1 - t) * theta) / Math.Sin(theta)), b = sign * (float)(Math.Sin(t * theta) / Math.Sin(theta));
             return new Quaternion(a * from.x + b * to.x, a * from.y + b * to.y, a * from.z + b * to.z, a * from.w + b * to.w);
         }
