@@ -52,11 +52,13 @@ public abstract class SceneTest
     protected static T Field<T>(object o, string name) =>
         (T)o.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(o);
 
-    protected static void Press(string button)
+    // A press on a frame with the given physics steps, then a frame for what the press starts.
+    protected static void Press(string button, int fixedSteps = 1)
     {
         Input.SetButton(button, true);
-        Engine.Step();
+        Engine.Step(1, fixedSteps);
         Input.SetButton(button, false);
+        Engine.Step();
     }
 }
 

@@ -64,7 +64,7 @@ public class SkahionhatiTests : SceneTest
     [Fact]
     public void BowShootsAnArrowThatSticksInTheTarget()
     {
-        Press("Fire1");
+        Press("Fire1", 0);
         Assert.True(body.audio.isPlaying && lacrosseScript.animation.IsPlaying("shoot"));
 
         body.SendMessage("shoot_arrow");
@@ -107,7 +107,7 @@ public class SkahionhatiTests : SceneTest
         var coal = lacrosseScript.coal;
         Assert.True(coal.active);
         body.transform.position = Vector3.zero;
-        Press("Fire1");
+        Press("Fire1", 0);
         Assert.True(lacrosseScript.animation.IsPlaying("lthrow"));
         Assert.False(lacrosseScript.animation.IsPlaying("shoot"));
 

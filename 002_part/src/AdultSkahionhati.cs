@@ -15,6 +15,7 @@ public class AdultSkahionhati : MonoBehaviour {
 	private int canshoot = 0;
 	private float time = 0f;
 	public float reload = 0.1f;
+	private bool fire_pressed;
 	
 	void Start () {
 		AnimationState shoot_state = animation[shoot_anim.name];
@@ -33,6 +34,11 @@ public class AdultSkahionhati : MonoBehaviour {
 		idle_state.AddMixingTransform(animation_bone);
 		idle_state.AddMixingTransform(animation_bone2);
 		animation.CrossFade(idle_state.name);
+	}
+	
+	// A press is kept until the next physics step, which may come in a later frame.
+	void Update () {
+		if (Input.GetButtonDown("Fire1")) fire_pressed = true;
 	}
 	
 	void FixedUpdate () {
@@ -62,12 +68,13 @@ public class AdultSkahionhati : MonoBehaviour {
 		}
 	
 		// Fire needs the 75-step cooldown to be finished and the lacrosse to be inactive.
-		if (Input.GetButtonDown("Fire1") && canshoot == 0 && !GetComponent<LacrosseSkahionhati>().lacrosse.active) {
+		if (fire_pressed && canshoot == 0 && !GetComponent<LacrosseSkahionhati>().lacrosse.active) {
 			audio.Play();
 			animation.Rewind(shoot_anim.name);
 			animation.Play(shoot_anim.name);
 			canshoot = 75;
 		}
+		fire_pressed = false;
 	}
 	
 	public void shoot_arrow () {

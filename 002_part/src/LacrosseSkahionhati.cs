@@ -27,6 +27,7 @@ public class LacrosseSkahionhati : MonoBehaviour {
 	private int canshoot = 0;
 	private float time = 0f;
 	public float reload = 0.1f;
+	private bool fire_pressed;
 	
 	public AudioClip fight_music;
 	
@@ -46,6 +47,11 @@ public class LacrosseSkahionhati : MonoBehaviour {
 		idle_state.layer = 1;
 		idle_state.AddMixingTransform(animation_bone);
 		animation.CrossFade(idle_state.name);
+	}
+	
+	// A press is kept until the next physics step, which may come in a later frame.
+	void Update () {
+		if (Input.GetButtonDown("Fire1")) fire_pressed = true;
 	}
 	
 	void FixedUpdate () {
@@ -84,11 +90,12 @@ public class LacrosseSkahionhati : MonoBehaviour {
 		}
 		
 		// Throwing needs a visible coal in hand.
-		if (Input.GetButtonDown("Fire1") && coal.active) {			
+		if (fire_pressed && coal.active) {			
 			canshoot = 75;
 			animation.Rewind(shoot_anim.name);
 			animation.Play(shoot_anim.name);	
 		}
+		fire_pressed = false;
 	}
 	
 	public void throw_coal () {

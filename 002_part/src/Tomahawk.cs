@@ -62,7 +62,7 @@ public class Tomahawk : MonoBehaviour {
 			gameObject.transform.localRotation = tomahawk_orientation;
 			// A random extra turn of 0.25 to 2 about the right axis keeps stuck tomahawks from all
 			// sitting at the same angle.
-			transform.RotateAroundLocal (transform.right, Random.Range (0.25f, 2f));
+			transform.RotateAroundLocal (Vector3.right, Random.Range (0.25f, 2f));
 			
 			gameObject.transform.parent = hit.collider.gameObject.transform;
 			
@@ -83,7 +83,7 @@ public class Tomahawk : MonoBehaviour {
 			velocity.y += gravity.y*Time.fixedDeltaTime;
 			gameObject.transform.position = newPosition;
 			// The tomahawk spins 30 per second about its right axis while flying.
-			transform.RotateAroundLocal (transform.right, 30.0f * Time.fixedDeltaTime);
+			transform.RotateAroundLocal (Vector3.right, 30.0f * Time.fixedDeltaTime);
 		}
 		
 	}

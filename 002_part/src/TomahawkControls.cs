@@ -129,7 +129,8 @@ public class TomahawkControls : MonoBehaviour
         Camera.mainCamera.audio.clip = battle_music;
         Camera.mainCamera.audio.Play();
         Camera.mainCamera.audio.volume = 0.592f;
-        // Any earlier pending lose_magic is not cancelled, so it may end the new magic early.
+        // An earlier pending lose_magic is cancelled, so the new magic lasts its full 20 seconds.
+        CancelInvoke("lose_magic");
         Invoke("lose_magic", 20.0f);
         
         Destroy(spit);

@@ -52,7 +52,7 @@ public class flamingcoal : MonoBehaviour {
 			// The receiver gets this component, not a bool or the game object.
 			target.SendMessage("on_coal_collision", this, SendMessageOptions.DontRequireReceiver);
 			
-			gameObject.transform.position = gameObject.transform.position - velocity.normalized * hit.distance + 0.5f * velocity * Time.deltaTime;
+			gameObject.transform.position = gameObject.transform.position + velocity.normalized * hit.distance + 0.5f * velocity * Time.deltaTime;
 			
 			gameObject.transform.parent = hit.collider.gameObject.transform;
 			stopped = true;

@@ -38,7 +38,7 @@ public class FlyingHead : MonoBehaviour {
 		if (hits < 3) {
 			
 			if (rigidbody.velocity != Vector3.zero) {
-				transform.rotation.SetLookRotation(rigidbody.velocity);
+				transform.rotation = Quaternion.LookRotation(rigidbody.velocity);
 			}
 			
 			Vector3 direction = Vector3.zero;
@@ -92,7 +92,7 @@ public class FlyingHead : MonoBehaviour {
 			Debug.DrawLine (transform.position, transform.position + rigidbody.velocity.normalized*4);
 			
 			if (Physics.SphereCast(new Ray(transform.position, rigidbody.velocity.normalized), 2f, out hit, 4,flying_mask)) {
-				if (hit.collider != target) {
+				if (hit.collider.gameObject != target) {
 					float distance = 1f / ( hit.distance*hit.distance + 200f);
 				
 					rigidbody.AddForce(Vector3.up * distance * 1500f);

@@ -89,7 +89,6 @@ namespace UnityEngine
             return new Quaternion((f.x + r.z) / s, (f.y + u.z) / s, s / 4, (r.y - u.x) / s);
         }
 
-        public void SetLookRotation(Vector3 view) => this = LookRotation(view);
 
         public static Quaternion RotateTowards(Quaternion from, Quaternion to, float maxDegreesDelta)
         {

@@ -152,6 +152,7 @@ namespace UnityEngine
         }
 
         public void Invoke(string methodName, float time) => Engine.invokes.Add((this, methodName, Time.time + time));
+        public void CancelInvoke(string methodName) => Engine.invokes.RemoveAll(v => v.b == this && v.name == methodName);
 
         public static void print(object message) => Debug.Log(message);
     }
