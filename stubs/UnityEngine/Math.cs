@@ -89,7 +89,6 @@ namespace UnityEngine
             return new Quaternion((f.x + r.z) / s, (f.y + u.z) / s, s / 4, (r.y - u.x) / s);
         }
 
-
         public static Quaternion RotateTowards(Quaternion from, Quaternion to, float maxDegreesDelta)
         {
             float d = from.x * to.x + from.y * to.y + from.z * to.z + from.w * to.w, sign = d < 0 ? -1 : 1;
