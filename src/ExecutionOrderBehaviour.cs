@@ -10,8 +10,7 @@ public class ExecutionOrderBehaviour : MonoBehaviour, System.IComparable<Executi
 	/// Needs an ExecutionOrderController on the same GameObject.
 	/// </summary>
 	void OnEnable() {
-		ExecutionOrderController tmp_obj = GetComponent<ExecutionOrderController>();
-		tmp_obj.Register(this);
+		GetComponent<ExecutionOrderController>().Register(this);
 	}
 	
 	/// <summary>

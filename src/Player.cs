@@ -53,15 +53,14 @@ public class Player : MonoBehaviour {
 			Checkpoint checkpoint = other.GetComponent<Checkpoint>();
 			respawn_point = checkpoint.respawn_position;
 		} else if(other.tag == "Damage" && health > 0) {
-			Damage temp = other.GetComponent<Damage>();
-			health -= temp.damage_dealt;
+			health -= other.GetComponent<Damage>().damage_dealt;
 			time_since_hit = 0.0f;
 		}
 	}
 
 	void OnGUI() {
 		//Render blood overlay
-		GUI.color = new Color(1.0f, 0.0f, 0.0f, 1.0f - (float)health / (float)max_health);
+		GUI.color = new Color(1.0f, 0.0f, 0.0f, 1.0f - health / max_health);
 		GUI.DrawTexture(new Rect(0, 0, Screen.width, Screen.height), fade_texture, ScaleMode.StretchToFill, false);
 	}
 

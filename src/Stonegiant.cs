@@ -205,7 +205,7 @@ public class Stonegiant : MonoBehaviour {
 	{
 		// The spit spawns 1 unit above the giant, turned 90 degrees about x, and is destroyed
 		// after 30 s.
-		Object spit = (Object) Instantiate (spit_prefab, new Vector3(transform.position.x, transform.position.y + 1, transform.position.z), Quaternion.AngleAxis(90.0f, Vector3.right));
+		Object spit = Instantiate (spit_prefab, new Vector3(transform.position.x, transform.position.y + 1, transform.position.z), Quaternion.AngleAxis(90.0f, Vector3.right));
 		Destroy (spit, 30);
 	}
 	

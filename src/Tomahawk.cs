@@ -55,10 +55,9 @@ public class Tomahawk : MonoBehaviour {
 			// The tomahawk snaps exactly to the hit point, not past it as the arrow does.
 			gameObject.transform.position = hit.point;
 			
-			Quaternion tomahawk_orientation = new Quaternion ();
 			// Forward follows the flight direction. Up is perpendicular to the tomahawk's right
 			// axis and the surface normal, so the blade lies against the surface.
-			tomahawk_orientation = Quaternion.LookRotation (velocity, Vector3.Cross (gameObject.transform.right, hit.normal).normalized);
+			Quaternion tomahawk_orientation = Quaternion.LookRotation (velocity, Vector3.Cross (gameObject.transform.right, hit.normal).normalized);
 			gameObject.transform.localRotation = tomahawk_orientation;
 			// A random extra turn of 0.25 to 2 about the right axis keeps stuck tomahawks from all
 			// sitting at the same angle.
