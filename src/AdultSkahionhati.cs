@@ -12,7 +12,7 @@ public class AdultSkahionhati : MonoBehaviour {
 	
 	private GameObject thrown;
 	
-	private int canshoot = 0;
+	private int cooldown = 0;
 	private float time = 0f;
 	public float reload = 0.1f;
 	private bool fire_pressed;
@@ -48,8 +48,8 @@ public class AdultSkahionhati : MonoBehaviour {
 			animation.Play(idle_arms.name);
 		}
 		
-		if (canshoot > 0) {
-			canshoot--;	
+		if (cooldown > 0) {
+			cooldown--;	
 	
 		}
 		
@@ -63,16 +63,16 @@ public class AdultSkahionhati : MonoBehaviour {
 		}
 		
 		// At 1 the cooldown is on its last step, so the shot sound is cut here.
-		if (canshoot == 1) {
+		if (cooldown == 1) {
 			audio.Stop();
 		}
 	
 		// Fire needs the 75-step cooldown to be finished and the lacrosse to be inactive.
-		if (fire_pressed && canshoot == 0 && !GetComponent<LacrosseSkahionhati>().lacrosse.active) {
+		if (fire_pressed && cooldown == 0 && !GetComponent<LacrosseSkahionhati>().lacrosse.active) {
 			audio.Play();
 			animation.Rewind(shoot_anim.name);
 			animation.Play(shoot_anim.name);
-			canshoot = 75;
+			cooldown = 75;
 		}
 		fire_pressed = false;
 	}

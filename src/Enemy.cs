@@ -43,10 +43,10 @@ public class Enemy : MonoBehaviour {
 	
 	// Update is called once per frame
 	void Update () {
-		float current_distance = Vector3.SqrMagnitude(gameObject.transform.position - player.transform.position);
+		float current_sqr_distance = Vector3.SqrMagnitude(gameObject.transform.position - player.transform.position);
 		bool can_see = false;
 		// The costly raycast runs only when the player is within view range.
-		if (current_distance < sqr_view_range) {
+		if (current_sqr_distance < sqr_view_range) {
 			can_see = check_line_of_sight();
 		}
 		
@@ -58,12 +58,12 @@ public class Enemy : MonoBehaviour {
 			
 				// Tested after the sight check, so a close player triggers Attack even when
 				// unseen.
-				if (current_distance < attack_distance*attack_distance) {
+				if (current_sqr_distance < attack_distance*attack_distance) {
 					state = State.Attack;				
 				}
 				break;
 			case State.Attack:
-				if (current_distance > attack_distance*attack_distance) {
+				if (current_sqr_distance > attack_distance*attack_distance) {
 					state = State.Chasing;				
 				}			
 				

@@ -84,18 +84,18 @@ public class FlyingHead : MonoBehaviour {
 			if (Physics.SphereCast(new Ray(transform.position, -Vector3.up), 2f, out hit, 10,flying_mask)) {
 				// Lift falls off with distance: 1500/200 = 7.5 at contact, 1500/300 = 5 at 10
 				// units.
-				float distance = 1f / ( hit.distance*hit.distance + 200f);
+				float falloff = 1f / ( hit.distance*hit.distance + 200f);
 				
-				rigidbody.AddForce(Vector3.up * distance * 1500f);
+				rigidbody.AddForce(Vector3.up * falloff * 1500f);
 			}
 			
 			Debug.DrawLine (transform.position, transform.position + rigidbody.velocity.normalized*4);
 			
 			if (Physics.SphereCast(new Ray(transform.position, rigidbody.velocity.normalized), 2f, out hit, 4,flying_mask)) {
 				if (hit.collider.gameObject != target) {
-					float distance = 1f / ( hit.distance*hit.distance + 200f);
+					float falloff = 1f / ( hit.distance*hit.distance + 200f);
 				
-					rigidbody.AddForce(Vector3.up * distance * 1500f);
+					rigidbody.AddForce(Vector3.up * falloff * 1500f);
 				}
 			}
 			

@@ -24,7 +24,7 @@ public class LacrosseSkahionhati : MonoBehaviour {
 	public float coal_dist = 1f;
 	public float lacrosse_dist = 1f;
 	
-	private int canshoot = 0;
+	private int cooldown = 0;
 	private float time = 0f;
 	public float reload = 0.1f;
 	private bool fire_pressed;
@@ -56,8 +56,8 @@ public class LacrosseSkahionhati : MonoBehaviour {
 	
 	void FixedUpdate () {
 		
-		if (canshoot > 0) {
-			canshoot--;
+		if (cooldown > 0) {
+			cooldown--;
 		}
 		
 		if (!has_lacrosse) {
@@ -82,7 +82,7 @@ public class LacrosseSkahionhati : MonoBehaviour {
 		if (has_lacrosse && !has_coal) {
 			
 			// A coal is picked up only inside the coal zone and after the throw cooldown ends.
-			if ((transform.position - coalzone.transform.position).sqrMagnitude < coal_dist && canshoot == 0) {
+			if ((transform.position - coalzone.transform.position).sqrMagnitude < coal_dist && cooldown == 0) {
 				has_coal = true;
 				coal.SetActiveRecursively(true);
 			}
@@ -91,7 +91,7 @@ public class LacrosseSkahionhati : MonoBehaviour {
 		
 		// Throwing needs a visible coal in hand.
 		if (fire_pressed && coal.active) {			
-			canshoot = 75;
+			cooldown = 75;
 			animation.Rewind(shoot_anim.name);
 			animation.Play(shoot_anim.name);	
 		}

@@ -14,7 +14,7 @@ public class Stonegiant : MonoBehaviour {
 	
 	public Transform[] waypoints;
 	int waypoint_destination;
-	int just_died;
+	int dying_steps;
 	private bool going_to_spit;
 	public Object spit_prefab;
 	public bool just_saw_player;
@@ -50,7 +50,7 @@ public class Stonegiant : MonoBehaviour {
 		
 		state = State.Idle;
 		
-		just_died = 0;
+		dying_steps = 0;
 		
 		going_to_spit = false;
 		
@@ -178,8 +178,8 @@ public class Stonegiant : MonoBehaviour {
 				
 				// This counts physics ticks in Dying. The equality makes on_death fire once, at
 				// tick 240, which is 4.8 s with a 0.02 s fixed step.
-				just_died++;
-				if (just_died == 240)
+				dying_steps++;
+				if (dying_steps == 240)
 				{
 					on_death ();
 				}

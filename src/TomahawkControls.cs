@@ -47,13 +47,13 @@ public class TomahawkControls : MonoBehaviour
     void eventThrow()
     {
         GameObject made = (GameObject)Instantiate(tomahawk_prefab, in_hand.transform.position, in_hand.transform.rotation);
-        Tomahawk script = (Tomahawk)made.GetComponent(typeof(Tomahawk));
-        script.is_magic = tomahawk_is_magic;
+        Tomahawk tomahawk_script = (Tomahawk)made.GetComponent(typeof(Tomahawk));
+        tomahawk_script.is_magic = tomahawk_is_magic;
 
         Vector3 dir = (aim_at.transform.position - in_hand.transform.position).normalized;
-        script.velocity = dir * 8;
+        tomahawk_script.velocity = dir * 8;
         // Adds 1.5 upward on top of the 8-speed aimed velocity, giving the throw an arc.
-        script.velocity.y += 1.5f;
+        tomahawk_script.velocity.y += 1.5f;
                
         in_hand.SetActiveRecursively(false);
         made.transform.rotation = Quaternion.LookRotation(dir);
@@ -67,10 +67,10 @@ public class TomahawkControls : MonoBehaviour
 
             // Hands the current particle object to the thrown axe and keeps the clone for the next
             // axe in hand.
-            magic_particles.transform.parent = script.transform;
+            magic_particles.transform.parent = tomahawk_script.transform;
             magic_particles.transform.localPosition = Vector3.zero;
 
-            script.magic_particles = magic_particles;
+            tomahawk_script.magic_particles = magic_particles;
 
             magic_particles = clone;
             clone.SetActiveRecursively(tomahawk_is_magic);
