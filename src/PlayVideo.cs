@@ -51,7 +51,7 @@ public class PlayVideo : MonoBehaviour
 		this.guiTexture.texture = movieTexture;
 		// Zero scale makes the GUITexture size come only from pixelInset, centred at viewport
 		// (0.5, 0.5).
-		transform.localScale = new Vector3(0, 0, 0);
+		transform.localScale = Vector3.zero;
 		transform.position = new Vector3(0.5f, 0.5f, 0);
 		
 		Rect inset = guiTexture.pixelInset;

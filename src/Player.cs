@@ -16,7 +16,7 @@ public class Player : MonoBehaviour {
 
 	void Start() {
 		fade_texture = new Texture2D(1, 1);
-		fade_texture.SetPixel(0, 0, new Color(1.0f, 0.0f, 0.0f, 1.0f));
+		fade_texture.SetPixel(0, 0, Color.red);
 
 		// An inspector health of 0 falls back to 100; max_health then takes whatever health is
 		// here, so the starting value sets the cap.
