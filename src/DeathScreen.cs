@@ -39,6 +39,4 @@ public class DeathScreen : MonoBehaviour
     public GameObject currentObject;
 
     public virtual void FlashWhenHit () {}
-
-    public virtual void Main () {}
 }

@@ -20,6 +20,4 @@ public class GUIHome : MonoBehaviour
 		// 128 by 32 pixels. For 1280x720 it is at (1024, 576).
 		if (GUI.Button(new Rect(Screen.width - Screen.width/5, Screen.height - Screen.height/5, 128, 32), textureButton)) Application.LoadLevel("cutscene1");
 	}
-
-	public virtual void Main () {}
 }

@@ -39,6 +39,4 @@ public class ObjectGUI : MonoBehaviour
 		// screen.
 		thisTransform.position = cam.WorldToViewportPoint(target.position + offset);
 	}
-
-	public virtual void Main () {}
 }

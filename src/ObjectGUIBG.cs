@@ -55,6 +55,4 @@ public class ObjectGUIBG : MonoBehaviour
 		// This matches the label's positioning so the background stays under the text.
 		thisTransform.position = cam.WorldToViewportPoint(target.position + offset);
 	}
-
-	public virtual void Main () {}
 }

@@ -21,6 +21,4 @@ public class PickupTomahawk : MonoBehaviour
             audio_stop = true;
         }
     }
-
-	public virtual void Main () {}
 }

@@ -74,6 +74,4 @@ public class PlayVideo : MonoBehaviour
 		movieTexture.Play();
 		audio.Play();
 	}
-
-	public virtual void Main () {}
 }

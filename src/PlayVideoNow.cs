@@ -15,6 +15,4 @@ public class PlayVideoNow : MonoBehaviour
 			playVideoScriptInOtherObject.StartCoroutine(playVideoScriptInOtherObject.Play());
 		}
 	}
-
-	public virtual void Main () {}
 }

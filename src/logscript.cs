@@ -34,6 +34,4 @@ public class logscript : MonoBehaviour
             tree_was_hit = true;
         }
     }
-
-	public virtual void Main () {}
 }
